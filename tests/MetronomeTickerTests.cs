@@ -16,8 +16,10 @@ namespace NMetronome.Tests {
 
 			public string Beats { get { lock (beats) { return beats.ToString(); } } }
 			public int Count { get { return Beats.Length; } }
+			public bool Background { get; private set; }
 
 			private void Add(char beat) {
+				Background = Thread.CurrentThread.IsBackground;
 				lock (beats) { beats.Append(beat); }
 			}
 		}
@@ -99,6 +101,8 @@ namespace NMetronome.Tests {
 			MetronomeTicker ticker = Ticker(recorder, 6000);
 			ticker.Start();
 			WaitFor(() => recorder.Count >= 3);
+			// A caller that never disposes must still be able to exit.
+			Assert.True(recorder.Background);
 			ticker.Dispose();
 			AssertSilent(recorder);
 		}

@@ -52,6 +52,7 @@ namespace NMetronome {
 			}
 			isRunning = true;
 			if (tickThread.ThreadState == ThreadState.Unstarted) {
+				tickThread.IsBackground = true;
 				tickThread.Start();
 			}
 		}
